@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate Object AssetLoaderDelegate(string path, System.Type type);

@@ -1,0 +1,6 @@
+using UnityEngine;
+namespace GraphicsM {
+	public interface ISpriteData {
+		GData[] gdata { get; }
+	}
+}

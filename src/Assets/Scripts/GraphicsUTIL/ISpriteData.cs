@@ -1,0 +1,6 @@
+using UnityEngine;
+namespace GraphicsUTIL {
+	public interface ISpriteData {
+		GData[] gdata { get; }
+	}
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void EZInputDelegate(ref POINTER_INFO ptr);

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public interface ISpritePackable
+{
+	/**
+	 * A reference to the game object.
+	 */
+	GameObject gameObject
+	{
+		get;
+	}
+	
+	TextureAnim[] States
+	{
+		get; set;
+	}
+	
+	SpriteRoot.ANCHOR_METHOD Anchor
+	{
+		get;
+	}
+	
+	Color Color
+	{
+		get;
+		set;
+	}
+	
+	bool SupportsArbitraryAnimations
+	{
+		get;
+	}
+}

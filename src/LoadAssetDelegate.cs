@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate Object LoadAssetDelegate(string path, System.Type type);

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate string PathFromGUIDDelegate(string path);
