@@ -84,6 +84,7 @@ public class DP_main : MonoBehaviour
 			_Util.GetComponent<DP_util>().BannerUrlSet(GameData.ServerData.banner_url[0]);
 		} else {
 			_Util.GetComponent<DP_util>().BannerUrlSet("http://www.yahoo.co.jp");
+			GraphicsUTIL.GraphicsManager.banner_load_flag = false;
 		}
 		end_task_mode = 2;
 		main_sequence = MAIN_SEQUENCE_TITLE;

@@ -305,7 +305,7 @@ namespace GameData
 
       this.callback = callback; //コールバック処理
       yield return www;
-      Parse("NoNoNo");
+      Parse(www.text);
       ConnectCount--;
       if (ConnectCount < 0) {
         ConnectCount = 0;
