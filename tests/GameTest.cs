@@ -63,11 +63,11 @@ public abstract class GameTest : IDisposable
 		Tap(400, 230);
 	}
 
-	// A touch at canvas (x, y), as DP_util reads it (origin top left), held two frames and let go for two.
+	// A touch at canvas (x, y), as DP_util reads it (origin top left), held two frames and let go for three.
 	protected static void Tap(float x, float y)
 	{
 		Example.Play(2, x, 720 - y);
-		Example.Play(2);
+		Example.Play(3);
 	}
 
 	protected static Transform Scene(string path)
