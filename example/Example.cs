@@ -86,6 +86,21 @@ public static class Example
 		game.stage2_prefab = Stage(4);
 		game.stage3_prefab = Stage(5);
 
+		// The graphics utilities: the sprite camera, and the prefabs of a sprite and a 3D text. For an orthographic
+		// camera of size 1 the half width of the view is Screen.width / Screen.height.
+		new GameObject("SpriteCamera").AddComponent<Camera>();
+		DP_graphic_util grp = new GameObject("Script_GrpUtil").AddComponent<DP_graphic_util>();
+		GameObject sprite = new GameObject("Sprite");
+		sprite.AddComponent<Renderer>();
+		grp.Sprite_prefab = Host.Prefab(sprite);
+		GameObject text = new GameObject("Text3D");
+		text.AddComponent<Renderer>();
+		text.AddComponent<TextMesh>();
+		grp.Text3D_prefab = Host.Prefab(text);
+		grp.font_material = new Material();
+		grp.draw_scale = Screen.width / 480f;
+		grp.screen_offset_X = (float)Screen.width / Screen.height;
+
 		Sound<HF_soundutil>("HF_soundutil");
 		Sound<HF_soundbox>("HF_soundbox");
 		Sound<HF_soundbox2>("HF_soundbox2");

@@ -47,6 +47,10 @@ public class DP_graphic_util : MonoBehaviour
 	
 	public void _initialize()
 	{
+		_sprite_camera = GameObject.Find("SpriteCamera");
+		x_pitch = screen_offset_X;
+		Sprite3D_initialize();
+		GraphicsManager.Initialize();
 	}
 	
 	public void set_viewport(Camera tmp_cam)

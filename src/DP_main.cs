@@ -79,6 +79,7 @@ public class DP_main : MonoBehaviour
 		
 		_Util = GameObject.Find("DP_util");
 		_Util.SendMessage("_initialize");
+		GameObject.Find("Script_GrpUtil").SendMessage("_initialize");
 		
 		if (GameData.ServerData.banner_img != null) {
 			_Util.GetComponent<DP_util>().BannerUrlSet(GameData.ServerData.banner_url[0]);
