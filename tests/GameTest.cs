@@ -70,6 +70,13 @@ public abstract class GameTest : IDisposable
 		Example.Play(3);
 	}
 
+	// A coroutine of the game's, run as a script runs it, and the frame in which its request returns.
+	protected static void Run(System.Collections.IEnumerator routine)
+	{
+		GameObject.Find("DP_main").GetComponent<DP_main>().StartCoroutine(routine);
+		Example.Play(1);
+	}
+
 	protected static Transform Scene(string path)
 	{
 		return GameObject.Find("scene_object").transform.Find(path);

@@ -11,12 +11,6 @@ public class GraphicsTests : GameTest
 		Example.Play(3);
 	}
 
-	static void Load(System.Collections.IEnumerator routine)
-	{
-		GameObject.Find("DP_main").GetComponent<DP_main>().StartCoroutine(routine);
-		Example.Play(1);
-	}
-
 	static GameObject Text(int no)
 	{
 		return GameObject.Find("3Dtext" + no);
@@ -44,14 +38,14 @@ public class GraphicsTests : GameTest
 		ServePng("resource/img/p.png");
 		ServePng("resource/emblem/e.png");
 
-		Load(GraphicsManager.LoadTexWeb("p.png", "img/"));
-		Load(GraphicsManager.LoadTexWeb("gone.png", "img/"));
+		Run(GraphicsManager.LoadTexWeb("p.png", "img/"));
+		Run(GraphicsManager.LoadTexWeb("gone.png", "img/"));
 		DP_graphic_util grp = GameObject.Find("Script_GrpUtil").GetComponent<DP_graphic_util>();
 		grp._setLoadTextureName("e.png");
 		grp._EmblemTextureLoad("emblem/");
 		Example.Play(1);
-		Load(GraphicsManager.LoadTexWebCommonPanel("emblem/", "gone.png"));
-		Load(GraphicsManager.LoadTexWebBanner("bunner/", "gone.png"));
+		Run(GraphicsManager.LoadTexWebCommonPanel("emblem/", "gone.png"));
+		Run(GraphicsManager.LoadTexWebBanner("bunner/", "gone.png"));
 
 		Assert.Equal(480, GraphicsManager.GetTexture("Web/p.png").width);
 		Assert.Equal(480, GraphicsManager.GetTexture("WebCommonPanel/e.png").width);

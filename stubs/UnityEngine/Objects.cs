@@ -197,7 +197,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal System.Collections.IEnumerator routine;
-		internal int resumeFrame;
+		internal int yieldFrame;
 		internal float resumeTime;
 		internal bool done;
 
@@ -206,7 +206,7 @@ namespace UnityEngine
 		{
 			done = !Host.Run(() => routine.MoveNext(), false);
 			if (done) return;
-			resumeFrame = Host.frameCount + 1;
+			yieldFrame = Host.frameCount;
 			WaitForSeconds wait = routine.Current as WaitForSeconds;
 			resumeTime = wait == null ? 0 : Time.time + wait.seconds;
 		}
@@ -252,6 +252,7 @@ namespace UnityEngine
 		// Start() once for each behaviour of the scene, then Update(), then the coroutines that are due.
 		public static void Frame()
 		{
+			frameCount++;
 			List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 			foreach (GameObject go in objects.ToArray())
 				if (go.activeInHierarchy)
@@ -266,9 +267,8 @@ namespace UnityEngine
 				if (objects.Contains(b.gameObject)) Invoke(b, "Update", new object[0]);
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!objects.Contains(c.owner.gameObject)) c.done = true;
-				else if (frameCount >= c.resumeFrame && Time.time >= c.resumeTime) c.Step();
+				else if (frameCount > c.yieldFrame && Time.time >= c.resumeTime) c.Step();
 			coroutines.RemoveAll(c => c.done);
-			frameCount++;
 			Time.time += 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
 		}
 
