@@ -55,7 +55,7 @@ public class ServerDataTests : GameTest
 	}
 
 	[Fact]
-	public void GreeCallBackKeepsASuccessAndItsRndForTheNextRequest()
+	public async Task GreeCallBackKeepsASuccessAndItsRndForTheNextRequest()
 	{
 		MyData data = new MyData("user", "get_profile");
 		int calls = 0;
@@ -87,7 +87,7 @@ public class ServerDataTests : GameTest
 
 		Run(ServerData.Instance.UpdateServerData(ServerData.Instance.parse));
 
-		Assert.Equal("RND=99", posted.Result);
+		Assert.Equal("RND=99", await posted);
 		Assert.Contains("test_num:1", output.ToString());
 		http.Stop();
 	}
