@@ -36,14 +36,18 @@ public static class Example
 	// No touch for that many frames.
 	public static void Play(int frames)
 	{
-		Input.touches = new Touch[0];
-		for (int i = 0; i < frames; i++) Host.Frame();
+		Play(frames, new Touch[0]);
 	}
 
 	// A touch held at screen pixel (x, y) for that many frames.
 	public static void Play(int frames, float x, float y)
 	{
-		Input.touches = new Touch[] { new Touch { position = new Vector2(x, y) } };
+		Play(frames, new Touch[] { new Touch { position = new Vector2(x, y) } });
+	}
+
+	static void Play(int frames, Touch[] touches)
+	{
+		Input.touches = touches;
 		for (int i = 0; i < frames; i++) Host.Frame();
 	}
 

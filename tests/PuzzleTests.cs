@@ -12,12 +12,18 @@ public class PuzzleTests : GameTest
 		new int[] { 1, 8, 2, 3, 5, 11, 6, 9, 4, 10, 16, 7, 13, 19, 14, 21, 12, 18, 24, 15, 0, 17, 22, 23, 20 },
 	};
 
-	// The title menu, stage select, the stage's button.
-	void StartStage(int stage)
+	// The title menu, then stage select, whose buttons slide in.
+	void OpenStageSelect()
 	{
 		StartToTitleMenu();
 		Tap(240, 450);
 		Example.Play(40);
+	}
+
+	// Stage select, then the stage's button.
+	void StartStage(int stage)
+	{
+		OpenStageSelect();
 		Tap(150, 400 + 82 * (stage - 1));
 	}
 
@@ -64,9 +70,7 @@ public class PuzzleTests : GameTest
 	[Fact]
 	public void StageSelectsBackButtonReturnsToTheTitleMenu()
 	{
-		StartToTitleMenu();
-		Tap(240, 450);
-		Example.Play(40);
+		OpenStageSelect();
 		Assert.Equal("area_0 area_2 area_20", Example.OnScreen());
 
 		Tap(440, 690);
