@@ -102,6 +102,8 @@ public static class Example
 		text.AddComponent<TextMesh>();
 		grp.Text3D_prefab = Host.Prefab(text);
 		grp.font_material = new Material();
+		grp.shader_normal = new Shader();
+		grp.shader_flush = new Shader();
 		grp.draw_scale = Screen.width / 480f;
 		grp.screen_offset_X = (float)Screen.width / Screen.height;
 

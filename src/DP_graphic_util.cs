@@ -5,7 +5,7 @@ public class DP_graphic_util : MonoBehaviour
 {
 	private const int SPRITE_NUM_MAX = 32;
 	private const int TEXTURE_NUM_MAX = 4;
-	private const int TEXT3D_NUM_MAX = 132;		// 3Dテキストの数
+	private const int TEXT3D_NUM_MAX = 152;		// 3Dテキストの数
 	private const int COMMON_TEXTURE = 100;
 	private GameObject _main;
 	private GameObject _Cpanel;
@@ -19,8 +19,8 @@ public class DP_graphic_util : MonoBehaviour
 	private bool[] text_hide_flag = new bool[TEXT3D_NUM_MAX];
 	
 	//シェーダー
-	private Shader shader_normal;
-	private Shader shader_flush;
+	public Shader shader_normal;
+	public Shader shader_flush;
 
 	public string id_str = string.Empty;
 	public Material font_material;
@@ -65,7 +65,7 @@ public class DP_graphic_util : MonoBehaviour
 	
 	public float Canbaspos_to_Panelpos(float Canbaspos)
 	{
-		return Canbaspos / draw_scale;
+		return Canbaspos * draw_scale;
 	}
 	
 	/** Canvasから値を取り出す //ばなーの高さ分を引いておく 上に足しているb */

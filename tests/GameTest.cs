@@ -24,6 +24,8 @@ public abstract class GameTest : IDisposable
 		GraphicsManager.texture_list.Clear();
 		GraphicsManager.image_retry_count.Clear();
 		GraphicsManager.banner_load_flag = true;
+		GraphicsManager.list.Clear();
+		GraphicsManager.list_toplayer.Clear();
 		GameData.ServerData.instanse = null;
 		GameData.ServerData.message_data = null;
 		GameData.ServerData.banner_img = null;

@@ -62,6 +62,7 @@ namespace GraphicsUTIL
         private static GameObject[] T3Dsprite_obj = new GameObject[512];
 
         public static ArrayList old_list = new ArrayList();
+        public static List<GData> old_list_toplayer = new List<GData>();
 		
 		//拡縮倍率
         public static float draw_scale;
@@ -94,6 +95,7 @@ namespace GraphicsUTIL
             screen_offset_X = _grp.GetComponent<DP_graphic_util>().screen_offset_X;
             screen_offset_Y = _grp.GetComponent<DP_graphic_util>().screen_offset_Y;
             screen_dotpitch = _grp.GetComponent<DP_graphic_util>().screen_dotpitch;
+            _Cpanel = GameObject.Find("Script_commonpanel");
             for (int wkk = 0; wkk < SPRITE3D_NUM_MAX; wkk++)
             {
                 N3Dsprite_obj_flag[wkk] = false;
@@ -171,9 +173,9 @@ namespace GraphicsUTIL
         }
         private static void LoadTex(string name)
         {
-            if (0 < name.IndexOf(".png") && 0 < name.IndexOf(".jpg"))
+            if (0 < name.IndexOf(".png") || 0 < name.IndexOf(".jpg"))
             {
-                name = name.Substring(0, name.IndexOf(".png"));
+                name = name.Substring(0, name.LastIndexOf("."));
             }
 
             if (name.CompareTo(string.Empty) != 0 && name.IndexOf("/") != name.Length - 1)
@@ -193,7 +195,7 @@ namespace GraphicsUTIL
         }
         public static IEnumerator LoadTexWeb(string name, string directory = "", CallBack callback = null, bool bRetry = false)
         {
-            if (0 < name.IndexOf(".png") && 0 < name.IndexOf(".jpg"))
+            if (name.IndexOf(".png") < 0 && name.IndexOf(".jpg") < 0)
             {
                 name += ".png";
             }
@@ -225,18 +227,19 @@ namespace GraphicsUTIL
                         {
                             DebugLog("error:" + www.error);
                             RetryLoadTexWeb(_name, directory, callback);
+                            load_count--;
                         }
                         else
                         {
                             DebugLog("name : " + _name + " size : " + www.bytes.Length);
 
-                            if (callback != null)
-                            {
-                                callBack();
-                            }
                             if (!texture_list.ContainsKey("Web/" + name))
                             {
                                 AddTex("Web/" + name, www.texture);
+                            }
+                            if (callback != null)
+                            {
+                                callback();
                             }
                             load_count--;
                         }
@@ -306,7 +309,10 @@ namespace GraphicsUTIL
                     {
                         DebugLog("name : " + name + " size : " + www.bytes.Length);
                         if (www.error != null)
-                        { }
+                        {
+                            RetryLoadTexCommonWeb(folder, name);
+                            load_count--;
+                        }
                         else
                         {
                             if (!texture_list.ContainsKey("WebCommonPanel/" + name))
@@ -318,7 +324,10 @@ namespace GraphicsUTIL
                     }
                 }
                 catch
-                { }
+                {
+                    RetryLoadTexCommonWeb(folder, name);
+                    load_count--;
+                }
                 
             }
         }
@@ -347,6 +356,7 @@ namespace GraphicsUTIL
                         {
                             DebugLog("7");
                             banner_load_flag = false;
+                            load_count--;
                         }
                         else
                         {
@@ -376,7 +386,7 @@ namespace GraphicsUTIL
             if (!texture_list.ContainsKey("WebText/" + name))
             {
                 load_count++;
-                WWW www = new WWW(CybeDex.Config.BASE_URL+"m_index_test.php/user/create_img_string/");
+                WWW www = new WWW(CybeDex.Config.BASE_URL+"m_index_test.php/user/create_img_string/" + name);
 
                 yield return www;
                 AddTex("WebText/" + name, www.texture);
@@ -858,6 +868,11 @@ namespace GraphicsUTIL
             GData data2;
             for (int i = 0; i < list.Count; i++)
             {
+                if (list[i] == null)
+                {
+                    old_list.Add(null);
+                    continue;
+                }
                 data = (GData)list[i];
                 data2 = (GData)list[i];
                 old_list.Add(data2);
@@ -874,7 +889,7 @@ namespace GraphicsUTIL
             {
                 data = list_toplayer[i];
                 data2 = list_toplayer[i];
-                old_list.Add(data2);
+                old_list_toplayer.Add(data2);
                 data.color = color;
                 list_toplayer[i] = data;
             }
@@ -885,10 +900,16 @@ namespace GraphicsUTIL
             GData data;
             for (int i = 0; i < old_list.Count; i++)
             {
+                if (old_list[i] == null) continue;
                 data = (GData)old_list[i];
                 if(list.Count > i)list[i] = data;
             }
             old_list.Clear();
+            for (int i = 0; i < old_list_toplayer.Count; i++)
+            {
+                if(list_toplayer.Count > i)list_toplayer[i] = old_list_toplayer[i];
+            }
+            old_list_toplayer.Clear();
         }
 
         public static void ClearBrightness<T>()
@@ -933,12 +954,12 @@ namespace GraphicsUTIL
             int limit = 0;
             if (0 < list.Count)
             {
-                GData data = (GData)list[0];
-                limit = (int)(data.y + data.h);
-                for (int i = 1; i < list.Count; i++)
+                GData data;
+                for (int i = 0; i < list.Count; i++)
                 {
+                    if (list[i] == null) continue;
                     data = (GData)list[i];
-                    if (data.name.CompareTo("FontTex") != 0 && limit < (int)(data.y + data.h))
+                    if (data.type.CompareTo(typeName) == 0 && data.name.CompareTo("FontTex") != 0 && limit < (int)(data.y + data.h))
                     {
                         limit = (int)(data.y + data.h);
                     }
@@ -1299,7 +1320,7 @@ namespace GraphicsUTIL
                 }
             }
             list_toplayer.Clear();
-            _Cpanel.SendMessage("_remove_shortcut");
+            if (_Cpanel != null) _Cpanel.SendMessage("_remove_shortcut");
         }
 
         public static void RemoveSprite_TopLayer<T>()
@@ -1576,18 +1597,18 @@ namespace GraphicsUTIL
 				{
 				    if (!top)
 				    {
-                        if (0 <= workdata.id.IndexOf("3DText"))
+                        if (0 <= workdata.id.IndexOf("3Dtext"))
                         {
-                            string num = workdata.id.Substring("3DText".Length);
+                            string num = workdata.id.Substring("3Dtext".Length);
                             backdata[4] = int.Parse(num);
                         }
 				    }
 				    else
 				    {
-                        if (0 <= workdata.id.IndexOf("T3DText"))
+                        if (0 <= workdata.id.IndexOf("3Dtext"))
                         {
-                            string num = workdata.id.Substring("T3DText".Length);
-                            backdata[4] = int.Parse(num);
+                            string num = workdata.id.Substring("3Dtext".Length);
+                            backdata[4] = int.Parse(num) - 128;
                         }
 				    }
 				}
@@ -1856,7 +1877,7 @@ namespace GraphicsUTIL
         //元画像サイズ座標の座標をパネルから見た現在座標に変換する
         public static float Canbaspos_to_Panelpos(float Canbaspos)
         {
-            return Canbaspos / draw_scale;
+            return Canbaspos * draw_scale;
         }
         //元画像サイズのY座標の最大値を取得する
         public static float get_CanbassizeY()
