@@ -101,7 +101,7 @@ public class DP_graphic_util : MonoBehaviour
 		_sprite_camera.transform.localPosition = new Vector3(0,0,2);
 		_sprite_camera.camera.orthographic = true;
 		screen_offset_Y = -1.0f;
-		screen_dotpitch = -( screen_offset_X * 2.0f / 480.0f);
+		screen_dotpitch = -( screen_offset_X * 2.0f / GraphicsManager.CANVAS_SIZE_X);
 	}
 	
 	public void _setLoadTextureName(string filename)

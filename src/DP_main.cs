@@ -87,7 +87,7 @@ public class DP_main : MonoBehaviour
 			_Util.GetComponent<DP_util>().BannerUrlSet("http://www.yahoo.co.jp");
 			GraphicsUTIL.GraphicsManager.banner_load_flag = false;
 		}
-		end_task_mode = 2;
+		end_task_mode = (int)GameTask.PROGRAM_2_TITLE;
 		main_sequence = MAIN_SEQUENCE_TITLE;
 		init_task();
 		

@@ -52,7 +52,7 @@ public class DP_util : MonoBehaviour
 			return;
 		}
 		
-		if (touch_x > 0 && touch_x < 480 && touch_y > 0 && touch_y < 75) {
+		if (touch_x > 0 && touch_x < CANVAS_SIZE_X && touch_y > 0 && touch_y < 75) {
 			button_no = 1;
 		}
 	}

@@ -522,7 +522,7 @@ public class DPS_GameMain  : MonoBehaviour {
 				button_no = 0;
 			}
 		}
-		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+51) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+51))
+		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+SOUND_IMG_W) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+SOUND_IMG_H))
 		{
 			if(_Main.GetComponent<DP_main>().sound_play_flag == false){
 				pict_sound_button("PageScroll/area_0/sound_button01",SOUND_IMG_X, SOUND_IMG_Y,6);
@@ -641,7 +641,7 @@ public class DPS_GameMain  : MonoBehaviour {
 				button_no = 0;
 			}
 		}
-		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+51) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+51))
+		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+SOUND_IMG_W) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+SOUND_IMG_H))
 		{
 			if(_Main.GetComponent<DP_main>().sound_play_flag == false){
 				pict_sound_button("PageScroll/area_0/sound_button01",SOUND_IMG_X, SOUND_IMG_Y,6);
@@ -758,7 +758,7 @@ public class DPS_GameMain  : MonoBehaviour {
 		if(tmp_touchX > 270 && tmp_touchX < 470 && tmp_touchY > 595 && tmp_touchY < 634){
 			button_no = 2;
 		}
-		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+51) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+51))
+		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+SOUND_IMG_W) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+SOUND_IMG_H))
 		{
 			if(_Main.GetComponent<DP_main>().sound_play_flag == false){
 				pict_sound_button("PageScroll/area_0/sound_button01",SOUND_IMG_X, SOUND_IMG_Y,6);
@@ -874,7 +874,7 @@ public class DPS_GameMain  : MonoBehaviour {
 				button_no = 0;
 			}
 		}
-		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+51) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+51))
+		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+SOUND_IMG_W) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+SOUND_IMG_H))
 		{
 			if(_Main.GetComponent<DP_main>().sound_play_flag == false){
 				pict_sound_button("PageScroll/area_0/sound_button01",SOUND_IMG_X, SOUND_IMG_Y,6);
@@ -1134,7 +1134,7 @@ public class DPS_GameMain  : MonoBehaviour {
 			//タイムスタート
 			start_time = Time.time;
 			game_sequence =GAME_SEQUENCE_STAGE_CLEAR;
-			_Main.GetComponent<DP_main>().end_task_mode = 1;
+			_Main.GetComponent<DP_main>().end_task_mode = (int)GameTask.STAGE_2_TITLE;
 			Stop_sound();
 			Debug.Log("CLEAR!");
 			Play_SE(6);
@@ -1157,7 +1157,7 @@ public class DPS_GameMain  : MonoBehaviour {
 				button_no = 0;
 			}
 		}
-		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+51) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+51))
+		if(tmp_touchX > SOUND_BUTTON_X && tmp_touchX < (SOUND_BUTTON_X+SOUND_IMG_W) && tmp_touchY > SOUND_BUTTON_Y && tmp_touchY < (SOUND_BUTTON_Y+SOUND_IMG_H))
 		{
 			if(_Main.GetComponent<DP_main>().sound_play_flag == false){
 				pict_sound_button("PageScroll/area_0/sound_button01",SOUND_IMG_X, SOUND_IMG_Y,6);
@@ -1238,7 +1238,7 @@ public class DPS_GameMain  : MonoBehaviour {
 			touch = false;
 			start_time = Time.time;
 			game_sequence =GAME_SEQUENCE_TIMEOVER;
-			_Main.GetComponent<DP_main>().end_task_mode = 0;
+			_Main.GetComponent<DP_main>().end_task_mode = (int)GameTask.LOAD_2_TITLE;
 			Stop_sound();
 			Play_SE(7);
 		}

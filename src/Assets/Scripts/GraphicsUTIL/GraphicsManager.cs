@@ -55,11 +55,11 @@ namespace GraphicsUTIL
 		public static float deta = 0;
 		public static GameObject obj_text;
         private static GameObject[] text_obj = new GameObject[512];
-        private static GameObject[] N3Dsprite_obj = new GameObject[512];
-        private static int[] N3Dsprite_id = new int[512];
-        private static bool[] N3Dsprite_obj_flag = new bool[512];
+        private static GameObject[] N3Dsprite_obj = new GameObject[SPRITE3D_NUM_MAX];
+        private static int[] N3Dsprite_id = new int[SPRITE3D_NUM_MAX];
+        private static bool[] N3Dsprite_obj_flag = new bool[SPRITE3D_NUM_MAX];
 
-        private static GameObject[] T3Dsprite_obj = new GameObject[512];
+        private static GameObject[] T3Dsprite_obj = new GameObject[SPRITE3D_NUM_MAX];
 
         public static ArrayList old_list = new ArrayList();
         public static List<GData> old_list_toplayer = new List<GData>();
