@@ -71,9 +71,7 @@ public class DP_graphic_util : MonoBehaviour
 	/** Canvasから値を取り出す //ばなーの高さ分を引いておく 上に足しているb */
 	public float get_CanbassizeY()
 	{
-		float y;
-		y = ((float)Screen.height/draw_scale)-80.0f+GraphicsManager.Gree_banner_height;
-		return y;
+		return (Screen.height/draw_scale)-80.0f+GraphicsManager.Gree_banner_height;
 	}
 	
 	private void Sprite3D_initialize()
@@ -225,7 +223,7 @@ public class DP_graphic_util : MonoBehaviour
 		text_obj[code].transform.parent = null;
 		text_obj[code].layer = 10;
 		text_obj[code].active = true;
-		TextMesh temptext = (TextMesh)text_obj[code].GetComponent<TextMesh>();
+		TextMesh temptext = text_obj[code].GetComponent<TextMesh>();
 		temptext.anchor = TextAnchor.MiddleCenter;
 	}
 	
@@ -248,15 +246,14 @@ public class DP_graphic_util : MonoBehaviour
 		if(!text_obj[c].active)
 			reactivate_text3D(c);
 		
-		Vector3 tmp_vec;
-		tmp_vec = new Vector3(0.0f,0.0f,0.0f);
+		Vector3 tmp_vec = new Vector3(0.0f,0.0f,0.0f);
 		
 		y -= GraphicsManager.Gree_banner_height;
 		
 		if(text_hide_flag[c])		x += 4096.0f;
 		
-		tmp_vec.x =  ((float)x)/(480.0f)*(x_pitch*2.0f)-x_pitch;;
-		tmp_vec.y =  -(((float)y*draw_scale)/(((float)Screen.height))*2.0f)+1.0f;
+		tmp_vec.x =  x/GraphicsManager.CANVAS_SIZE_X*(x_pitch*2.0f)-x_pitch;
+		tmp_vec.y =  -((y*draw_scale)/Screen.height*2.0f)+1.0f;
 		tmp_vec.z = priority;
 		
 		text_obj[c].transform.localPosition = new Vector3(0,0,0);
@@ -283,9 +280,7 @@ public class DP_graphic_util : MonoBehaviour
 	
 	public void set_text3D_string(int code)
 	{
-		GameObject tmp_obj;
-		
-		tmp_obj = GameObject.Find("3Dtext"+code);
+		GameObject tmp_obj = GameObject.Find("3Dtext"+code);
 		
 		if(tmp_obj != null)
 		{
@@ -302,7 +297,7 @@ public class DP_graphic_util : MonoBehaviour
 	
 	public void set_text3D_size(int size)
 	{
-		font_size = (float)size;
+		font_size = size;
 	}
 	
 	public void _set_text3D_color(float[] parameter)
@@ -313,9 +308,7 @@ public class DP_graphic_util : MonoBehaviour
 	
 	public void set_text3D_dialoglayer(int code)
 	{
-		GameObject tmp_obj;
-		
-		tmp_obj = GameObject.Find("3Dtext"+code);
+		GameObject tmp_obj = GameObject.Find("3Dtext"+code);
 		
 		if(tmp_obj != null)
 		{

@@ -25,15 +25,14 @@ public class DP_util : MonoBehaviour
 	public void _initialize()
 	{
 		//Y軸ピッチ計算
-		screen_size_x = (float)Screen.width;
-		draw_scale = screen_size_x / (float)CANVAS_SIZE_X;
+		screen_size_x = Screen.width;
+		draw_scale = screen_size_x / CANVAS_SIZE_X;
 		
-		float x = screen_size_x;
-		y_pitch = (x / 2.0f) * 3.0f;
-		y_pitch = y_pitch / (float)Screen.height;
+		y_pitch = (screen_size_x / 2.0f) * 3.0f;
+		y_pitch = y_pitch / Screen.height;
 		
-		y_offset = ((float)Screen.height / draw_scale);
-		y_offset = (y_offset - (float)CANVAS_SIZE_Y) / 2.0f;
+		y_offset = (Screen.height / draw_scale);
+		y_offset = (y_offset - CANVAS_SIZE_Y) / 2.0f;
 		
 		button_no = 0;
 
@@ -160,6 +159,6 @@ public class DP_util : MonoBehaviour
 		padding = "";
 		for(i=0;i<(digit - font_digit);i++) padding+="0";
 			
-		return (padding+num) as string;
+		return padding+num;
 	}
 }

@@ -16,8 +16,8 @@ public class HF_soundutil : MonoBehaviour {
 	
 	public void _initialize()
 	{
-		_Sound = (HF_soundbox ) GameObject.Find("HF_soundbox").GetComponent("HF_soundbox") as HF_soundbox;
-		_Sound2 = (HF_soundbox2 ) GameObject.Find("HF_soundbox2").GetComponent("HF_soundbox2") as HF_soundbox2;
+		_Sound = GameObject.Find("HF_soundbox").GetComponent("HF_soundbox") as HF_soundbox;
+		_Sound2 = GameObject.Find("HF_soundbox2").GetComponent("HF_soundbox2") as HF_soundbox2;
 		
 	}
 	

@@ -422,8 +422,8 @@ public class DPS_GameMain  : MonoBehaviour {
 						test_count_1 ++;
 						scale_count += GAMEOVER_SCALE_COUNT_NUM;
 						scale_y -= GAMEOVER_SCALE_Y_NUM;
-						scene_object.transform.Find(name).localPosition=new Vector3(0,(float)move_start_y-banner_xy-20.0f*scale_count,3);
-						scene_object.transform.Find(name).localScale=new Vector3(1 + ((float)test_count_1 * 0.005f),scale_y,1);
+						scene_object.transform.Find(name).localPosition=new Vector3(0,move_start_y-banner_xy-20.0f*scale_count,3);
+						scene_object.transform.Find(name).localScale=new Vector3(1 + (test_count_1 * 0.005f),scale_y,1);
 
 						if(scale_y <= GAMEOVER_SCALE_Y_MAX)
 						{
@@ -435,9 +435,9 @@ public class DPS_GameMain  : MonoBehaviour {
 					{
 						scale_count -= GAMEOVER_SCALE_COUNT_NUM;
 						scale_y += GAMEOVER_SCALE_Y_NUM;
-						scene_object.transform.Find(name).localPosition=new Vector3(0,(float)(move_start_y-banner_xy)-20.0f*scale_count,3);
+						scene_object.transform.Find(name).localPosition=new Vector3(0,(move_start_y-banner_xy)-20.0f*scale_count,3);
 						test_count_1 --;
-						scene_object.transform.Find(name).localScale=new Vector3(1 + ((float)test_count_1 * 0.005f),scale_y,1);
+						scene_object.transform.Find(name).localScale=new Vector3(1 + (test_count_1 * 0.005f),scale_y,1);
 						if(scale_y >= 1.0f)
 						{
 							scale_y =1.0f;
@@ -693,14 +693,14 @@ public class DPS_GameMain  : MonoBehaviour {
 		if(path_time > STAGE_CLEAR_BEFORE_TAP){
 			scene_object.transform.Find("PageScroll/area_0/sc_touch").gameObject.active = true;
 			float span = 2.0f;
-			float time = (float)(path_time % span);
+			float time = path_time % span;
 			float alpha;
 			if(time < span/2){
 				alpha = time / (span/2);
 			}else{
 				alpha = (span - time) / (span/2);
 			}
-			scene_object.transform.Find("PageScroll/area_0/sc_touch").GetComponent<UIButton>().SetColor(new Color(1,1,1, (float)alpha));
+			scene_object.transform.Find("PageScroll/area_0/sc_touch").GetComponent<UIButton>().SetColor(new Color(1,1,1, alpha));
 			//タップで終了へ
 			if(tmp_touchX == -1 && tmp_touchY == -1){
 				if(touch){
@@ -824,14 +824,14 @@ public class DPS_GameMain  : MonoBehaviour {
 			{
 				scene_object.transform.Find("PageScroll/area_0/sc_touch").gameObject.active = true;
 				float span = 2.0f;
-				float time = (float)(path_time % span);
+				float time = path_time % span;
 				float alpha;
 				if(time < span/2){
 					alpha = time / (span/2);
 				}else{
 					alpha = (span - time) / (span/2);
 				}
-				scene_object.transform.Find("PageScroll/area_0/sc_touch").GetComponent<UIButton>().SetColor(new Color(1,1,1, (float)alpha));
+				scene_object.transform.Find("PageScroll/area_0/sc_touch").GetComponent<UIButton>().SetColor(new Color(1,1,1, alpha));
 				//タップで終了へ
 				if(tmp_touchX == -1 && tmp_touchY == -1){
 					if(touch && button_no != SOUND_BUTTON_X){

@@ -177,9 +177,7 @@ namespace GameData
 
     public IEnumerator LoadData(CallBack callback = null,Hashtable param = null)
     {
-      IEnumerator res = null;
-      res = _LoadData (callback, param);
-      return res;
+      return _LoadData (callback, param);
     }
 
     public bool LoadData_Gree( Hashtable param = null,CallBack callback = null)
@@ -297,7 +295,7 @@ namespace GameData
       }
 
       if (rnd.Length == 0) {
-        rnd = "" + String.Empty;
+        rnd = string.Empty;
       }
 
       param["RND"] = (rnd);

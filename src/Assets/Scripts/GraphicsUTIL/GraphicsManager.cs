@@ -96,9 +96,9 @@ namespace GraphicsUTIL
             screen_offset_Y = _grp.GetComponent<DP_graphic_util>().screen_offset_Y;
             screen_dotpitch = _grp.GetComponent<DP_graphic_util>().screen_dotpitch;
             _Cpanel = GameObject.Find("Script_commonpanel");
-            for (int wkk = 0; wkk < SPRITE3D_NUM_MAX; wkk++)
+            for (int i = 0; i < SPRITE3D_NUM_MAX; i++)
             {
-                N3Dsprite_obj_flag[wkk] = false;
+                N3Dsprite_obj_flag[i] = false;
             }
         }
 
@@ -207,8 +207,7 @@ namespace GraphicsUTIL
                     load_count++;
                 }
 
-                WWW www = null;
-                www = new WWW(URL + directory + name);
+                WWW www = new WWW(URL + directory + name);
 
                 string _name = name;
 
@@ -403,9 +402,6 @@ namespace GraphicsUTIL
 
             gtable = GetGData<T>();
 
-            float x = touch_x;
-            float y = touch_y;
-
             for (int i = 0; i < list.Count; i++)
             {
                 int j = list.Count - i - 1;
@@ -423,7 +419,6 @@ namespace GraphicsUTIL
             where T : ISpriteData, new()
         {
             Type type = typeof(T);
-            T sgl = new T();
             string typeName = type.ToString();
 
             return dictionary_inst[typeName];
@@ -1504,15 +1499,12 @@ namespace GraphicsUTIL
         }
         public static bool Flush(GameObject _grp)
         {
-            int buf_strcount = strcount;
             strcount = 0;
 
             _grp = GameObject.Find("Script_GrpUtil");
             _grp.SendMessage("clear_text3d_count");
             for (int count = 0; count < list.Count; count++)
             {
-                float[] backdata = new float[8];
-
                 if (list[count] == null)
                 {
                     continue;
@@ -1520,7 +1512,7 @@ namespace GraphicsUTIL
 
                 GData data = (GData)list[count];
                 GData t_data = data;
-                SpriteStruct sprite = new SpriteStruct ();;
+                SpriteStruct sprite = new SpriteStruct ();
                 
                 
                 int drawType = GetDrawType(data);
