@@ -255,7 +255,6 @@ public class DPS_Title : MonoBehaviour
     //ロゴのコントローラ
     public void logo_controll()
     {
-        //　改善.
         if (path_time > LOGO_TIME) {
             title_sequence = TITLE_SEQUENCE_WAIT_END;
             button_no = 0;
@@ -309,7 +308,7 @@ public class DPS_Title : MonoBehaviour
         }
 
         /* ** 押した判定 ** */
-        //OKボタン★TEST
+        //OKボタン
         if (tmp_touchX > 351 && tmp_touchX < 457
             && tmp_touchY > 177 && tmp_touchY < 283) {
                 button_no = 1;
@@ -467,7 +466,7 @@ public class DPS_Title : MonoBehaviour
             //ボタンタッチ
             if (tmp_touchX > 84 && tmp_touchX < 388
                 && tmp_touchY > btn_y[i] && tmp_touchY < btn_y[i] + 57) {
-                //OKボタン★TEST
+                //OKボタン
                 button_object_tmp.Find(("button0" + i)).localPosition 
                     = new Vector3(1024, TIT_WALL_D - btn_y[i], 2);
                 button_object_tmp.Find(("button1" + i)).localPosition 
@@ -756,7 +755,7 @@ public class DPS_Title : MonoBehaviour
                 //ボタンタッチ
                 if (tmp_touchX > 24 && tmp_touchX < 328
                     && tmp_touchY > btn_y[i] && tmp_touchY < btn_y[i] + 57) {
-                        //OKボタン★
+                        //OKボタン
                         button_object_tmp.Find(("button0" + i)).localPosition = new Vector3(1024, TIT_WALL_D - btn_y[i], 3);
                         button_object_tmp.Find(("button1" + i)).localPosition = new Vector3(TIT_WALL_U + 574, TIT_WALL_D - btn_y[i] - 2, 2);
                         if (button_no != (i + 1)) {

@@ -394,7 +394,6 @@ namespace GraphicsUTIL
         }
         #endregion
 
-        #region 既存関数改造系
         public static string CheckHit<T>(float touch_x, float touch_y, int index)
             where T : ISpriteData, new()
         {
@@ -972,7 +971,6 @@ namespace GraphicsUTIL
 
             return limit;
         }
-        #endregion
 
 
         public static int AddSpriteString(float x, float y, string str, TextAnchor anchor = TextAnchor.MiddleCenter, int size = 20)
@@ -1014,7 +1012,6 @@ namespace GraphicsUTIL
             return list.Count - 1;
         }
 
-        #region 既存関数コピー変更なし披露系
         public static string chk_string(string str)
         {
             return str;
@@ -1687,7 +1684,6 @@ namespace GraphicsUTIL
         {
             
         }
-        #endregion
 
         //テクスチャのゲット
         public static Texture GetTexture(string name)
@@ -1880,8 +1876,6 @@ namespace GraphicsUTIL
 
 
   
-        //本処理　ここから
-        #region 本処理　ここから
 
 
         private enum DRAWTYPE
@@ -1940,6 +1934,5 @@ namespace GraphicsUTIL
         }
 
         public delegate void CallBack();
-        #endregion
     }
 }
