@@ -852,37 +852,37 @@ public class DPS_Title : MonoBehaviour
     private void set_timebar(bool bar_draw_flag)
     {
         count += 0.12f;
-        Transform obj_tmp2 = scene_object.transform.Find("PageScroll/area_20/time00");
+        Transform bar = scene_object.transform.Find("PageScroll/area_20/time00");
 
         if (count <= LOGO_TIME + 17.12f) {
             if (bar_draw_flag == false) {
-                obj_tmp2.localPosition = new Vector3(-18 - 10 * count, -216, 0.5f);
+                bar.localPosition = new Vector3(-18 - 10 * count, -216, 0.5f);
                 if ((40000 - 2000 * count) < 0) {
-                    obj_tmp2.localScale = new Vector3(0, 2600, 1);
+                    bar.localScale = new Vector3(0, 2600, 1);
                 }
                 else {
-                    obj_tmp2.localScale = new Vector3(40000 - 2000 * count, 2600, 1);
+                    bar.localScale = new Vector3(40000 - 2000 * count, 2600, 1);
                 }
             }
             else {
                 if ((140 - 10 * count) >= -5) {
-                    obj_tmp2.localPosition = new Vector3(140 - 10 * count, TIT_WALL_U + 344, 2);
+                    bar.localPosition = new Vector3(140 - 10 * count, TIT_WALL_U + 344, 2);
                 }
                 else {
-                    obj_tmp2.localPosition = new Vector3(-5, TIT_WALL_U + 344, 2);
+                    bar.localPosition = new Vector3(-5, TIT_WALL_U + 344, 2);
                 }
                 if ((29500f - 2000 * count) < 0) {
-                    obj_tmp2.localScale = new Vector3(29500, 1700, 1);
+                    bar.localScale = new Vector3(29500, 1700, 1);
                 }
                 else {
-                    obj_tmp2.localScale = new Vector3(0 + 2000 * count, 1700, 1);
+                    bar.localScale = new Vector3(0 + 2000 * count, 1700, 1);
                 }
             }
         }
         else {
             Debug.Log("END!!!!!!!!!!");
             if (bar_draw_flag == false) {
-                obj_tmp2.localPosition = new Vector3(1024, 0, 0);
+                bar.localPosition = new Vector3(1024, 0, 0);
             }
             if (title_sequence == TITLE_SEQUENCE_WAIT_END) {
                 if (GraphicsManager.banner_load_flag==true) {

@@ -114,7 +114,7 @@ public class DPS_GameMain  : MonoBehaviour {
 	private int move_stop_cnt = 0;						//開始終了の一時停止
 	private float banner_scale_cnt = 1.0f;
 	private bool banner_stop_flag	= false;
-	private float test_cnt = 0.0f;
+	private float banner_alpha_cnt = 0.0f;
 
 	//▼▼▼ゲームオーバー▼▼▼
 
@@ -122,7 +122,7 @@ public class DPS_GameMain  : MonoBehaviour {
 	private bool scale_change_flag = false;
 	private float scale_y = 1.0f;
 	private float scale_count = 0.0f;
-	private int test_count_1 = 0;
+	private int scale_x_count = 0;
 	private int test_count_2 = 0;
 
 	//▼▼▼ステージクリアフェード処理▼▼▼
@@ -343,12 +343,12 @@ public class DPS_GameMain  : MonoBehaviour {
 	{
 		if(move_start_x-banner_xy >= 180)
 		{
-			test_cnt += 0.05f;
-			if(test_cnt >= 1.0f)
+			banner_alpha_cnt += 0.05f;
+			if(banner_alpha_cnt >= 1.0f)
 			{
-				test_cnt = 1.0f;
+				banner_alpha_cnt = 1.0f;
 			}
-			scene_object.transform.Find(name).GetComponent<UIButton>().SetColor(new Color(1,1,1,test_cnt));
+			scene_object.transform.Find(name).GetComponent<UIButton>().SetColor(new Color(1,1,1,banner_alpha_cnt));
 		}
 
 			if(banner_stop_flag == false)
@@ -381,7 +381,7 @@ public class DPS_GameMain  : MonoBehaviour {
 					else if(banner_scale_cnt >= -0.8f)
 					{
 						scene_object.transform.Find(name).localScale=new Vector3(1,0,1);
-						test_cnt = 0.0f;
+						banner_alpha_cnt = 0.0f;
 						banner_move_flag = true;
 					}
 				}
@@ -393,11 +393,11 @@ public class DPS_GameMain  : MonoBehaviour {
 			if(banner_move_flag == false)
 			{
 				scene_object.transform.Find(name).localPosition=new Vector3(0,0,3);
-					test_cnt += 0.05f;
-					if(test_cnt <= 1.0f){
-						scene_object.transform.Find(name).GetComponent<UIButton>().SetColor(new Color(1,1,1,test_cnt));
+					banner_alpha_cnt += 0.05f;
+					if(banner_alpha_cnt <= 1.0f){
+						scene_object.transform.Find(name).GetComponent<UIButton>().SetColor(new Color(1,1,1,banner_alpha_cnt));
 					}
-					else if(test_cnt >= 3.0f)
+					else if(banner_alpha_cnt >= 3.0f)
 					{
 					    banner_move_flag = true;
 					}
@@ -419,11 +419,11 @@ public class DPS_GameMain  : MonoBehaviour {
 				{
 					if(scale_change_flag == false)
 					{
-						test_count_1 ++;
+						scale_x_count ++;
 						scale_count += GAMEOVER_SCALE_COUNT_NUM;
 						scale_y -= GAMEOVER_SCALE_Y_NUM;
 						scene_object.transform.Find(name).localPosition=new Vector3(0,move_start_y-banner_xy-20.0f*scale_count,3);
-						scene_object.transform.Find(name).localScale=new Vector3(1 + (test_count_1 * 0.005f),scale_y,1);
+						scene_object.transform.Find(name).localScale=new Vector3(1 + (scale_x_count * 0.005f),scale_y,1);
 
 						if(scale_y <= GAMEOVER_SCALE_Y_MAX)
 						{
@@ -436,15 +436,15 @@ public class DPS_GameMain  : MonoBehaviour {
 						scale_count -= GAMEOVER_SCALE_COUNT_NUM;
 						scale_y += GAMEOVER_SCALE_Y_NUM;
 						scene_object.transform.Find(name).localPosition=new Vector3(0,(move_start_y-banner_xy)-20.0f*scale_count,3);
-						test_count_1 --;
-						scene_object.transform.Find(name).localScale=new Vector3(1 + (test_count_1 * 0.005f),scale_y,1);
+						scale_x_count --;
+						scene_object.transform.Find(name).localScale=new Vector3(1 + (scale_x_count * 0.005f),scale_y,1);
 						if(scale_y >= 1.0f)
 						{
 							scale_y =1.0f;
 							scale_change_flag = false;
 							scale_flag = false;
 							scale_count = 0.0f;
-							test_count_1 = 0;
+							scale_x_count = 0;
 							banner_stop_flag = true;
 						    banner_move_flag = true;
 						}
@@ -499,7 +499,7 @@ public class DPS_GameMain  : MonoBehaviour {
 					move_stop_cnt = 0;
 					banner_stop_flag = false;
 					banner_scale_cnt = 1.0f;
-					test_cnt = 0.0f;
+					banner_alpha_cnt = 0.0f;
 					fade_flag = false;
 					fade_change_flag = false;
 					fade_count = 0.0f;
@@ -619,7 +619,7 @@ public class DPS_GameMain  : MonoBehaviour {
 					banner_move_flag = false;
 					move_stop_cnt = 0;
 					banner_stop_flag = false;
-					test_cnt = 0.0f;
+					banner_alpha_cnt = 0.0f;
 					Stop_sound();
 					Play_BGM(0,6);
 				}
