@@ -1584,22 +1584,13 @@ namespace GraphicsUTIL
 
 				if(workdata.id.CompareTo(string.Empty) != 0)
 				{
-				    if (!top)
-				    {
-                        if (0 <= workdata.id.IndexOf("3Dtext"))
-                        {
-                            string num = workdata.id.Substring("3Dtext".Length);
-                            backdata[4] = int.Parse(num);
-                        }
-				    }
-				    else
-				    {
-                        if (0 <= workdata.id.IndexOf("3Dtext"))
-                        {
-                            string num = workdata.id.Substring("3Dtext".Length);
-                            backdata[4] = int.Parse(num) - 128;
-                        }
-				    }
+                    if (0 <= workdata.id.IndexOf("3Dtext"))
+                    {
+                        string num = workdata.id.Substring("3Dtext".Length);
+                        backdata[4] = int.Parse(num);
+                        // 上のレイヤーの文字は128番から
+                        if (top) backdata[4] -= 128;
+                    }
 				}
 
 			_grp.SendMessage("set_text3D_size", (int)(workdata.w));
