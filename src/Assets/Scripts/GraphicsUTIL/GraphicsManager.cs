@@ -211,11 +211,6 @@ namespace GraphicsUTIL
 
                 string _name = name;
 
-                if (callback != null)
-                {
-                    callBack = callback;
-                }
-
                 yield return www;
 
                 try
@@ -1899,8 +1894,6 @@ namespace GraphicsUTIL
         private static int oldsprite3d_count = 0;
 
         //--------------------------------------------------------------------------------------
-
-        private static CallBack callBack;
 
         public static float _depth = 0.2f; 
 
