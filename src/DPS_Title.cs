@@ -236,7 +236,7 @@ public class DPS_Title : MonoBehaviour
                 break;
             case TITLE_SEQUENCE_TITLE:
                 logo_ani_num = Time.time - logo_ani_time;
-                ball_ani_num = Time.time - ball_ani_num;
+                ball_ani_num = Time.time - ball_ani_time;
                 _Util.GetComponent<DP_util>().linkbanner_controll();
                 title_controll();
                 break;
@@ -245,7 +245,7 @@ public class DPS_Title : MonoBehaviour
                 break;
             case TITLE_SEQUENCE_ST_SELECT:
                 logo_ani_num = Time.time - logo_ani_time;
-                ball_ani_num = Time.time - ball_ani_num;
+                ball_ani_num = Time.time - ball_ani_time;
                 _Util.GetComponent<DP_util>().linkbanner_controll();
                 stage_select_controll();
                 break;
@@ -987,7 +987,7 @@ public class DPS_Title : MonoBehaviour
     {
         ball_ani_num = 0;
         ball_ani_time = Time.time;
-        scene_object.transform.Find(Ball_name).localPosition = new Vector3(set_z, set_z, set_z);
+        scene_object.transform.Find(Ball_name).localPosition = new Vector3(set_x, set_y, set_z);
     }
 
     public void title_ball_animation(string Ball_name, float set_x, float set_y, float set_z)

@@ -72,8 +72,18 @@ public class PuzzleTests : GameTest
 	{
 		OpenStageSelect();
 		Assert.Equal("area_0 area_2 area_20", Example.OnScreen());
+		// The balls are laid out again where they were drawn, not at their z.
+		Assert.NotEqual(new Vector3(1, 1, 1), Scene("PageScroll/area_1/object00").localPosition);
 
-		Tap(440, 690);
+		// Let go of back: the balls are laid out again, hold still for ANI_TIME, then move on every frame.
+		Example.Play(2, 440, 720 - 690);
+		Example.Play(1);
+		Vector3 ball = Scene("PageScroll/area_1/object00").localPosition;
+		Example.Play(1);
+		Assert.Equal(ball.x, Scene("PageScroll/area_1/object00").localPosition.x);
+		Assert.Equal(ball.y, Scene("PageScroll/area_1/object00").localPosition.y);
+		Example.Play(1);
+		Assert.NotEqual(ball.x, Scene("PageScroll/area_1/object00").localPosition.x);
 
 		Assert.Equal("area_0 area_1 area_20", Example.OnScreen());
 	}
