@@ -44,7 +44,7 @@ public class DP_util : MonoBehaviour
 		if (touch_x == -1 && touch_y == -1 && button_no == 1) {
 			if(banner_url != null)
 			{
-				Application.OpenURL("https://play.google.com/store/apps/details?id="+banner_url);
+				Application.OpenURL(banner_url.Contains("://") ? banner_url : "https://play.google.com/store/apps/details?id="+banner_url);
 			}
 			
 			button_no = 0;

@@ -34,6 +34,11 @@ public class StartTests : GameTest
 		Example.Play(240);
 		Assert.Equal("area_0 area_11 area_20", Example.OnScreen());
 		Assert.Null(GameObject.Find("link_banner"));
+
+		// With no banner id, the top banner opens the default address as it is.
+		Tap(400, 230);
+		Tap(240, 40);
+		Assert.Contains("OpenURL: http://www.yahoo.co.jp", output.ToString());
 	}
 
 	[Fact]
