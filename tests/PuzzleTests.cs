@@ -72,18 +72,19 @@ public class PuzzleTests : GameTest
 	{
 		OpenStageSelect();
 		Assert.Equal("area_0 area_2 area_20", Example.OnScreen());
-		// The balls are laid out again where they were drawn, not at their z.
-		Assert.NotEqual(new Vector3(1, 1, 1), Scene("PageScroll/area_1/object00").localPosition);
+		// The balls are laid out at their new x and y, not at their z.
+		Transform ball = Scene("PageScroll/area_1/object00");
+		Assert.NotEqual(new Vector3(1, 1, 1), ball.localPosition);
 
 		// Let go of back: the balls are laid out again, hold still for ANI_TIME, then move on every frame.
 		Example.Play(2, 440, 720 - 690);
 		Example.Play(1);
-		Vector3 ball = Scene("PageScroll/area_1/object00").localPosition;
+		Vector3 laid = ball.localPosition;
 		Example.Play(1);
-		Assert.Equal(ball.x, Scene("PageScroll/area_1/object00").localPosition.x);
-		Assert.Equal(ball.y, Scene("PageScroll/area_1/object00").localPosition.y);
+		Assert.Equal(laid.x, ball.localPosition.x);
+		Assert.Equal(laid.y, ball.localPosition.y);
 		Example.Play(1);
-		Assert.NotEqual(ball.x, Scene("PageScroll/area_1/object00").localPosition.x);
+		Assert.NotEqual(laid.x, ball.localPosition.x);
 
 		Assert.Equal("area_0 area_1 area_20", Example.OnScreen());
 	}
